@@ -32,6 +32,8 @@ public class LeaderBoardManager : MonoBehaviour {
 			
 			UM_GameServiceManager.OnPlayerConnected += OnPlayerConnected;
 			UM_GameServiceManager.OnPlayerDisconnected += OnPlayerDisconnected;
+			GameCenterManager.OnAuthFinished += OnAuthFinished;
+			GameCenterManager.OnScoreSubmitted += OnScoreSubmitted;
 		}
 	}
 
@@ -139,8 +141,7 @@ public class LeaderBoardManager : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-		// Polled each frame, so the name label reads "Connected"/"Disconnected" and overrides what
-		// the connect events wrote.
+		// Polled each frame, so the name label reads the player's name or "Disconnected".
 		if(hasServices){
 			if(UM_GameServiceManager.Instance.ConnectionSate == UM_ConnectionState.CONNECTED) {
 				// A new Sprite is created every frame while the photo exists.
@@ -159,7 +160,7 @@ public class LeaderBoardManager : MonoBehaviour {
 					}
 				}
 
-				PlayerName.text = "Connected";
+				PlayerName.text = UM_GameServiceManager.Instance.Player.Name;
 			} else {
 				PlayerName.text = "Disconnected";
 			}

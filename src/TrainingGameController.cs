@@ -115,9 +115,7 @@ public class TrainingGameController : MonoBehaviour {
 				StartCoroutine (ui.showArrowWindInfo (level.windInfo [0]));
 			}
 		} else {
-			// A fresh random wind is shown here, so the displayed value can differ from
-			// currentWindIntensity set in Awake.
-			StartCoroutine(ui.showArrowWindInfo(Random.Range (challengeLevel.minWind, challengeLevel.maxWind)));
+			StartCoroutine(ui.showArrowWindInfo(currentWindIntensity));
 		}
 	}
 
