@@ -85,7 +85,6 @@ public static class Program {
 		game.startCam.AddComponent<StartCamAnimationController> ().targetPos = new Vector3 (0, 1.6f, -2);
 		game.screenFader.AddComponent<Image> ();
 		game.screenFader.AddComponent<ScreenFadeOutController> ();
-		ui.windParent = ui.windText.gameObject;
 		ui.starIcons = new [] { new GameObject ("star1"), new GameObject ("star2"), new GameObject ("star3") };
 
 		BoardMovementController mover = add<BoardMovementController> ("Board");
