@@ -23,10 +23,6 @@ public class LeaderBoardManager : MonoBehaviour {
 	private int hiScore = 100;
 
 
-	/// <summary>
-	/// Handlers are added only when hasServices is set, and no matching removal is shown, so
-	/// re-enabling adds them again.
-	/// </summary>
 	void OnEnable () {
 		if(hasServices){
 			
@@ -37,7 +33,12 @@ public class LeaderBoardManager : MonoBehaviour {
 		}
 	}
 
-
+	void OnDisable () {
+		UM_GameServiceManager.OnPlayerConnected -= OnPlayerConnected;
+		UM_GameServiceManager.OnPlayerDisconnected -= OnPlayerDisconnected;
+		GameCenterManager.OnAuthFinished -= OnAuthFinished;
+		GameCenterManager.OnScoreSubmitted -= OnScoreSubmitted;
+	}
 
 	private void OnPlayerConnected() {
 		if(UM_GameServiceManager.Instance.Player != null) {

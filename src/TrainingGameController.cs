@@ -43,11 +43,11 @@ public class TrainingGameController : MonoBehaviour {
 		AudioListener.volume = PlayerPrefs.GetInt ("Sounds", 1);
 		input.enabled = false;
 
+		setRandomDirection ();
 		if (!Globals.isChallengeMode) {
 			// Level numbers are 1-based; 0 or a value past the array throws here.
 			GameObject g = Instantiate (allLevels [Globals.currentLevelNumber - 1]) as GameObject;
 			level = g.GetComponent<TrainingLevelController> ();
-			setRandomDirection ();
 			currentWindIntensity = level.windInfo [0];
 		} else {
 			GameObject g = Instantiate (challengeLevels [Globals.casualModeIndex - 1]) as GameObject;

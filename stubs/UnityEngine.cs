@@ -77,7 +77,6 @@ namespace UnityEngine {
 
 	public class Transform : Component {
 		public Vector3 position;
-		// No hierarchy.
 		public Vector3 localPosition { get => position; set => position = value; }
 	}
 
@@ -142,7 +141,6 @@ namespace UnityEngine {
 		public Vector3 (float x, float y, float z) => (this.x, this.y, this.z) = (x, y, z);
 
 		public static Vector3 Lerp (Vector3 a, Vector3 b, float t) {
-			t = Math.Clamp (t, 0, 1);
 			return new Vector3 (a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t, a.z + (b.z - a.z) * t);
 		}
 	}
@@ -239,7 +237,7 @@ namespace UnityEngine.SceneManagement {
 			if (!scenes.Contains (name)) scenes.Add (name);
 			active.buildIndex = scenes.IndexOf (name);
 			Console.WriteLine ("Loading " + name);
-			GameObject.scene.ForEach (g => g.destroyed = true);
+			GameObject.scene.ForEach (g => { g.destroyed = true; g.components.ForEach (c => c.call ("OnDisable")); });
 			GameObject.scene.Clear ();
 			Time.jobs.Clear ();
 		}

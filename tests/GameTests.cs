@@ -48,7 +48,7 @@ public class RoundTests : ScreenTests {
 	public void challengeRunsTheTimerShowsEachArrowsWindAndMovesTheBoardToANewDepth () {
 		open (true);
 		Transform board = shadow.board;
-		Assert.InRange (game.currentWindIntensity, 0.5f, 3);
+		Assert.InRange (game.currentWindIntensity * Math.Abs (game.directionVector.x), 0.5f, 3);
 		Assert.Equal ("58 " + game.currentWindIntensity.ToString ("0.00"), ui.challengeTimerText.text + " " + ui.windText.text);
 		game.boardHit (0.5f);
 		game.activateNewArrow ();
@@ -158,13 +158,14 @@ public class MenuTests : ScreenTests {
 
 	[Fact]
 	public void leaderboardTapSignsInWithNameAndAvatarThenSubmitsAndOpensTheBoard () {
+		Program.buildMenu ();
 		open ("Archer1");
 		Assert.Equal ("Disconnected", menu.PlayerName.text);
 		menu.ProfileAction ();
 		Time.run (0.5f);
 		Assert.True (menu.PlayerName.text == "Archer1" && menu.PlayerIcon.overrideSprite != null);
 		Assert.Equal (2, shown.Split ("Loading the avatar").Length);
-		Assert.Contains ("[Player Authed] ID: G:archer1\nAlias: Archer1", shown);
+		Assert.Equal (2, shown.Split ("[Player Authed] ID: G:archer1\nAlias: Archer1").Length);
 		menu.ProfileAction ();
 		Assert.Contains ("[Leaderboard 100] Score: 100\nRank:1", shown);
 		Assert.EndsWith ("leaderboard_high_score: [Archer1, 100]\n", shown);
