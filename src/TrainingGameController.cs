@@ -46,12 +46,10 @@ public class TrainingGameController : MonoBehaviour {
 		setRandomDirection ();
 		if (!Globals.isChallengeMode) {
 			// Level numbers are 1-based; 0 or a value past the array throws here.
-			GameObject g = Instantiate (allLevels [Globals.currentLevelNumber - 1]) as GameObject;
-			level = g.GetComponent<TrainingLevelController> ();
+			level = Instantiate (allLevels [Globals.currentLevelNumber - 1]).GetComponent<TrainingLevelController> ();
 			currentWindIntensity = level.windInfo [0];
 		} else {
-			GameObject g = Instantiate (challengeLevels [Globals.casualModeIndex - 1]) as GameObject;
-			challengeLevel = g.GetComponent<ChallengeLevelController> ();
+			challengeLevel = Instantiate (challengeLevels [Globals.casualModeIndex - 1]).GetComponent<ChallengeLevelController> ();
 			currentWindIntensity = Random.Range (challengeLevel.minWind, challengeLevel.maxWind);
 		}
 
