@@ -18,7 +18,6 @@ public class ShadowMovementController : MonoBehaviour {
 	
 	// Update is called once per frame
 	void LateUpdate () {
-		Vector3 newPos = new Vector3 (board.position.x, yPos, 0);
-		transform.localPosition = newPos;
+		transform.localPosition = new Vector3 (board.position.x, yPos, 0);
 	}
 }
