@@ -94,8 +94,8 @@ public class LeaderBoardManager : MonoBehaviour {
 	/// Incremental achievements advance by incValue; any other kind unlocks at once and incValue is
 	/// ignored.
 	/// </summary>
-	public void SubmitAchievement(string ACH_ID, bool isInceamentalACH, float incValue) {
-		if(isInceamentalACH) {
+	public void SubmitAchievement(string ACH_ID, bool isIncrementalACH, float incValue) {
+		if(isIncrementalACH) {
 			UM_GameServiceManager.Instance.IncrementAchievement(ACH_ID, incValue);
 		} else {
 			UM_GameServiceManager.Instance.UnlockAchievement(ACH_ID);
