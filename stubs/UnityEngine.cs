@@ -237,7 +237,7 @@ namespace UnityEngine.SceneManagement {
 			if (!scenes.Contains (name)) scenes.Add (name);
 			active.buildIndex = scenes.IndexOf (name);
 			Console.WriteLine ("Loading " + name);
-			GameObject.scene.ForEach (g => { g.destroyed = true; g.components.ForEach (c => c.call ("OnDisable")); });
+			GameObject.scene.ForEach (g => { g.destroyed = true; g.components.ForEach (c => { if (c.live) c.call ("OnDisable"); }); });
 			GameObject.scene.Clear ();
 			Time.jobs.Clear ();
 		}
